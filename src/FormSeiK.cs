@@ -244,8 +244,7 @@ namespace SP2Mic {
                         // Duplicates are checked after the cut, so two addresses that differ only
                         // after the extension count as one.
                         if (!kekka.ContainsValue(url)) {
-                            // Keys count up from zero, but a Hashtable does not keep insertion
-                            // order, so the output order need not match the input.
+                            // キーは0からの連番で、出力時にこの順で書き出す
                             kekka.Add(counter, url);
                             counter++;
                         }
@@ -255,9 +254,8 @@ namespace SP2Mic {
             fl.Close();
 
             StreamWriter sw = new StreamWriter(listPath);
-            IDictionaryEnumerator se = kekka.GetEnumerator();
-            while (se.MoveNext()) {
-                sw.WriteLine(se.Value);
+            for (int k = 0; k < counter; k++) {
+                sw.WriteLine(kekka[k]);
             }
             sw.Close();
 

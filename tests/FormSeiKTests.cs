@@ -46,7 +46,7 @@ namespace SP2Mic.Tests {
         }
 
         private string[] Lst(string name) {
-            return File.ReadAllLines(Path.Combine(_dir, name)).OrderBy(l => l, StringComparer.Ordinal).ToArray();
+            return File.ReadAllLines(Path.Combine(_dir, name));
         }
 
         [Fact]
