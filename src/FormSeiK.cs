@@ -14,7 +14,7 @@ namespace SP2Mic {
         private System.Windows.Forms.Label lblConf1;
         private System.Windows.Forms.ListBox listBox1;
         private System.Windows.Forms.Button btnGO;
-        private System.Windows.Forms.Label ｌblConf2;
+        private System.Windows.Forms.Label lblConf2;
         private System.Windows.Forms.Label label1;
 
         private string _targetFile = "";
@@ -53,7 +53,7 @@ namespace SP2Mic {
             this.lblConf1 = new System.Windows.Forms.Label();
             this.listBox1 = new System.Windows.Forms.ListBox();
             this.btnGO = new System.Windows.Forms.Button();
-            this.ｌblConf2 = new System.Windows.Forms.Label();
+            this.lblConf2 = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.SuspendLayout();
             //
@@ -90,14 +90,14 @@ namespace SP2Mic {
             this.btnGO.UseVisualStyleBackColor = true;
             this.btnGO.Click += new System.EventHandler(this.btnGO_Click);
             //
-            // ｌblConf2
+            // lblConf2
             //
-            this.ｌblConf2.AutoSize = true;
-            this.ｌblConf2.Location = new System.Drawing.Point(10, 148);
-            this.ｌblConf2.Name = "ｌblConf2";
-            this.ｌblConf2.Size = new System.Drawing.Size(47, 12);
-            this.ｌblConf2.TabIndex = 4;
-            this.ｌblConf2.Text = "ｌblConf2";
+            this.lblConf2.AutoSize = true;
+            this.lblConf2.Location = new System.Drawing.Point(10, 148);
+            this.lblConf2.Name = "lblConf2";
+            this.lblConf2.Size = new System.Drawing.Size(47, 12);
+            this.lblConf2.TabIndex = 4;
+            this.lblConf2.Text = "lblConf2";
             //
             // label1
             //
@@ -114,7 +114,7 @@ namespace SP2Mic {
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(242, 223);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.ｌblConf2);
+            this.Controls.Add(this.lblConf2);
             this.Controls.Add(this.btnGO);
             this.Controls.Add(this.listBox1);
             this.Controls.Add(this.lblConf1);
@@ -137,7 +137,7 @@ namespace SP2Mic {
             lblConf1.Text = conf;
             conf = "「実行」をクリックすると、対象ファイルと\n同じフォルダに同名で拡張子がlstの";
             conf += "\nファイルができます。";
-            ｌblConf2.Text = conf;
+            lblConf2.Text = conf;
 
         }
 

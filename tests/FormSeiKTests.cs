@@ -53,7 +53,7 @@ namespace SP2Mic.Tests {
         public void StartFillsLabelsWithEmptyListAndDisabledButton() {
             using (FormSeiK form = Open()) {
                 Assert.Contains("拡張子TXTのみ", Field<Label>(form, "lblConf1").Text);
-                Assert.Contains("拡張子がlst", Field<Label>(form, "ｌblConf2").Text);
+                Assert.Contains("拡張子がlst", Field<Label>(form, "lblConf2").Text);
                 Assert.Empty(Field<ListBox>(form, "listBox1").Items);
                 Assert.False(Field<Button>(form, "btnGO").Enabled);
             }
