@@ -237,7 +237,7 @@ namespace SP2Mic {
                 // The scheme is compared case-insensitively, and a line shorter than five
                 // characters is compared whole, so it can never match.
                 if (protocol.ToLower() == "rtsp:") {
-                    url = zenHan(url);
+                    url = cutAfterWma(url);
 
                     // An RTSP line with no .wma extension comes back empty and is dropped.
                     if (url != "") {
@@ -262,7 +262,7 @@ namespace SP2Mic {
             return true;
         }
 
-        private string zenHan(string line) {
+        private string cutAfterWma(string line) {
             int i = 0;
             // The lowercase search runs first; only when it fails is an uppercase copy searched,
             // and that index is used on the original line because upper-casing keeps the length.
