@@ -131,8 +131,7 @@ namespace SP2Mic {
         #endregion
 
         private void FormSeiK_Load(object sender, EventArgs e) {
-            string conf = "";
-            conf = "URLSnooperが取得したURLリスト(*.txt)の\n不要部分を取り除きます。\n";
+            string conf = "URLSnooperが取得したURLリスト(*.txt)の\n不要部分を取り除きます。\n";
             conf += "対象ファイル（拡張子TXTのみ）を下に\nドラッグ＆ドロップします。";
             lblConf1.Text = conf;
             conf = "「実行」をクリックすると、対象ファイルと\n同じフォルダに同名で拡張子がlstの";
@@ -263,21 +262,17 @@ namespace SP2Mic {
         }
 
         private string cutAfterWma(string line) {
-            int i = 0;
             // The lowercase search runs first; only when it fails is an uppercase copy searched,
             // and that index is used on the original line because upper-casing keeps the length.
-            i = line.IndexOf(".wma");
+            int i = line.IndexOf(".wma");
             if (i == -1) {
-                string ul = "";
-                ul = line.ToUpper();
-                i = ul.IndexOf(".WMA");
+                i = line.ToUpper().IndexOf(".WMA");
             }
             if (i == -1) return "";
 
             // ".wma"の4文字分を含める
             i = i + ".WMA".Length;
-            string j = line.Substring(0, i);
-            return j;
+            return line.Substring(0, i);
         }
     }
 }
